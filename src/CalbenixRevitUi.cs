@@ -45,7 +45,7 @@ internal sealed class CalbenixRevitDialog : System.Windows.Forms.Form
     private readonly ListBox _models = new() { DisplayMember = "Title", Dock = DockStyle.Fill };
     private readonly ListBox _updates = new() { DisplayMember = "Label", Dock = DockStyle.Right };
     private readonly Button _import = new() { Text = "Import", Dock = DockStyle.Bottom };
-    private readonly Label _status = new() { Dock = DockStyle.Bottom };
+    private readonly Label _status = new() { Dock = DockStyle.Bottom, Height = 40 };
 
     public CalbenixRevitDialog(Document document)
     {
@@ -103,7 +103,7 @@ internal sealed class CalbenixRevitDialog : System.Windows.Forms.Form
     private static T Get<T>(string path)
     {
         string url = Environment.GetEnvironmentVariable("CALBENIX_ARCHITECT_URL") ?? "https://architect.example";
-        using var client = new WebClient();
+        using var client = new WebClient { Encoding = System.Text.Encoding.UTF8 };
         return JsonConvert.DeserializeObject<T>(client.DownloadString($"{url}/api/{path}"))!;
     }
 }

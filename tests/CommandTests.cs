@@ -12,7 +12,7 @@ public class CommandTests
     private const string Url = "CALBENIX_ARCHITECT_URL";
     private string _statuses = "";
 
-    // Runs the command; in its dialog, each import selects a model and a revision, then Import.
+    // Runs the command; each import in its dialog selects a model and a revision, then Import.
     private Result Execute(Document? document, params (int, int)[] imports)
     {
         void OnIdle(object? sender, EventArgs e)
