@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Structure;
 using Newtonsoft.Json;
 
 namespace ElleNix.FenleTia;

@@ -5,8 +5,3 @@ namespace Autodesk.Revit.Attributes
     public enum TransactionMode { Manual }
     public class TransactionAttribute(TransactionMode mode) : System.Attribute;
 }
-
-namespace Autodesk.Revit.DB.Structure
-{
-    public enum StructuralType { NonStructural }
-}
